@@ -1,0 +1,10 @@
+using Game.Common;
+using UnityEngine;
+
+namespace Game {
+    public class FishPondTileItemView : AnimatedObjectTileItemView {
+        private void Start() {
+			PlayAnimation("PondAnimation", null);
+		}
+    }
+}

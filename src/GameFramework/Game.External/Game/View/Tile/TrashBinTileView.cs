@@ -1,0 +1,9 @@
+using CommonEcs;
+using UnityEngine;
+
+namespace Game
+{
+    public class TrashBinTileView : MultipleModeTileItemView
+    {
+    }
+}
