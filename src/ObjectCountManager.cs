@@ -1,7 +1,5 @@
 using Common;
-using Common.Debugging;
 using Common.Signal;
-using CommonEcs;
 using System.Collections.Generic;
 
 namespace Game

@@ -6,8 +6,6 @@ using UnityEngine;
 using CommonEcs;
 using Common;
 using Common.Math;
-using Common.Unique;
-using Common.Unique.Impl;
 
 using RTree;
 

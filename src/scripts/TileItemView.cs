@@ -30,7 +30,7 @@ namespace Game
             this.tileItem = tileItem;
         }
 
-        protected static void PrepareTransform(TileItem tileItem, Transform selfTransform, Transform viewTransform, bool randomTileOffset, bool randomRotation)
+        protected static void PrepareTransform(TileItem tileItem, Transform selfTransform, Transform viewTransform, bool randomTileOffset, bool randomRotation = false)
         {
             var tile = TileUtils.ResolveTile(tileItem.MinPosition);
 

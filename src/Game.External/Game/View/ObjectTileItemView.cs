@@ -1,5 +1,6 @@
 using CommonEcs;
 using Common;
+using Common.Math;
 using UnityEngine;
 
 namespace Game

@@ -38,6 +38,8 @@ namespace Game
             position = new IntVector2(cell.x, cell.y);
         }
 
+        public GridCell Cell => cell;
+
         public void Add(TileItem tileItem)
         {
             tileItem.Tile = this;

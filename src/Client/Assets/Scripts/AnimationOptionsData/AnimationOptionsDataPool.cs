@@ -1,7 +1,7 @@
 #define CHECKED_RELEASE
 
 using System.Collections.Generic;
-using Game.Common;
+using Common;
 using UnityEngine;
 
 namespace Game {

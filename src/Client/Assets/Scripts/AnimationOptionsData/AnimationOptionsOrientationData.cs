@@ -1,6 +1,6 @@
 #define CHECKED_RELEASE
 
-using Game.Common;
+using Common;
 using UnityEngine;
 
 namespace Game {

@@ -1,6 +1,6 @@
-using Game.Common;
-using Game.Common.Fsm;
-using Game.Common.Fsm.Action;
+using Common;
+using Common.Fsm;
+using Common.Fsm.Action;
 using UnityEngine;
 
 namespace Game {

@@ -1,5 +1,5 @@
 using System;
-using Game.Common;
+using Common;
 using UnityEngine;
 
 namespace Game {

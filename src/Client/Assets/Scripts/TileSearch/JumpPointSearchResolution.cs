@@ -1,7 +1,7 @@
 using ShadowStar.AStar;
 using System;
-using Game.Common;
-using Game.Common.Math;
+using Common;
+using Common.Math;
 using UnityEngine;
 
 namespace Game {

@@ -1,6 +1,5 @@
 using CommonEcs;
 using UnityEngine;
-using UnityEngine.Serialization;
 using Unity.Entities;
 using Unity.Mathematics;
 using Common;

@@ -5,7 +5,6 @@ using Common.Signal;
 using Unity.Entities;
 using Unity.Mathematics;
 using UnityEngine;
-using Gender = Game.Gender.Gender;
 using Grid2D = CommonEcs.Grid2D;
 using int2 = Unity.Mathematics.int2;
 
@@ -23,7 +22,7 @@ namespace Game {
         
         private World world;
         
-        private CommonEcs.Maybe<Entity> gridEntity;
+        private Maybe<Entity> gridEntity;
         private const int COPIES_PER_FRAME = 50;
 
         protected override void Awake() {
@@ -50,7 +49,7 @@ namespace Game {
             em.AddComponentData(newGridEntity, gridInfo);
             
             PrepareCells(newGridEntity);
-            gridEntity = new CommonEcs.Maybe<Entity>(newGridEntity);
+            gridEntity = new Maybe<Entity>(newGridEntity);
         }
         
         private void PrepareCells(Entity gridEntity) {

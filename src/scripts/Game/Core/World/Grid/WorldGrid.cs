@@ -1,6 +1,6 @@
 using Unity.Collections;
 using UnityEngine;
-using Game.Common;
+using Common;
 
 namespace Game
 {

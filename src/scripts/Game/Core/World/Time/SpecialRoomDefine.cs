@@ -1,4 +1,4 @@
-using Game.Common;
+using Common;
 
 namespace Game
 {

@@ -1,8 +1,8 @@
 using ShadowStar.AStar;
 using Unity.Mathematics;
 using UnityEngine;
-using Game.Common;
-using Game.Common.Query;
+using Common;
+using Common.Query;
 
 namespace Game
 {

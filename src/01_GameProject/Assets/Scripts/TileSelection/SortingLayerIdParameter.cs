@@ -1,0 +1,12 @@
+namespace Game
+{
+    public readonly struct SortingLayerIdParameter
+    {
+        public readonly int id;
+
+        public SortingLayerIdParameter(int id)
+        {
+            this.id = id;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for GoapBrain's GoapBrain.GroupAttribute: the editor group an action is listed under.
+using System;
+
+namespace GoapBrain
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public class GroupAttribute : Attribute
+    {
+        public GroupAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Unity.Mathematics' int2: a pair of ints.
+namespace Unity.Mathematics
+{
+    public struct int2
+    {
+        public int x;
+        public int y;
+
+        public int2(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for Unity's UnityEngine.Behaviour: a component that can be enabled and disabled.
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        private bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value)
+                {
+                    return;
+                }
+
+                isEnabled = value;
+                OnEnabledChanged();
+            }
+        }
+
+        internal virtual void OnEnabledChanged()
+        {
+        }
+    }
+}

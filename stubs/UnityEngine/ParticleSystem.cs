@@ -1,0 +1,18 @@
+// Stand-in for Unity's UnityEngine.ParticleSystem: remembers whether it plays.
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+    }
+}

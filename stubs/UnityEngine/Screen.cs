@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.Screen: the screen size in pixels, set by the host.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+
+        public static int height { get; set; } = 1080;
+    }
+}
