@@ -410,7 +410,7 @@ namespace Game {
 
         [Persist(false)]
         public bool StaffOnly {
-            get => staffOnly || staticData.StaffOnly;
+            get => staffOnly || StaticData.StaffOnly;
             set => staffOnly = value;
         }
 

@@ -47,6 +47,11 @@ namespace Game
             connectedQueue.Enqueue(disconnectedQueue.Dequeue());
         }
 
+        public bool IsDone(int timestamp)
+        {
+            return timestamp < this.timestamp || connectedQueue.Count == 0 && disconnectedQueue.Count == 0;
+        }
+
         public void Update()
         {
             if (connectedQueue.Count == 0 && disconnectedQueue.Count > 0)

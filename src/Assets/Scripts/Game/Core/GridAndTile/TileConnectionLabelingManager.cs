@@ -225,6 +225,8 @@ namespace Game {
             set => strategy = value;
         }
 
+        public FloodFiller FloodFiller => floodFiller;
+
         private void Update() {
             floodFiller.Update();
             
