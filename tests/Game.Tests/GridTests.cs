@@ -51,12 +51,14 @@ namespace Game.Tests
                 Assert.Equal(210 * 120, world.CellCount);
 
                 var cell = world.GetAt(3 * 210 + 7);
-                var center = new Vector3(-97.5f, -56.5f, 0);
+                float size = cell.width;
+                var center = new Vector3(-97.5f * size, -56.5f * size, 0);
                 Assert.Equal(center, cell.centerWorldPosition);
                 Assert.Equal(center, world.GetTileCenterWorldPosition(7, 3));
-                Assert.Equal(center, world.GetCellCenterAtPosition(center + new Vector3(0.4f, -0.4f, 0)));
+                Assert.Equal(center, world.GetCellCenterAtPosition(center + new Vector3(0.4f * size, -0.4f * size, 0)));
                 Assert.Equal(new Vector2Int(7, 3), world.GetWorldCoordinate(cell.topRightWorldPosition - new Vector3(0.01f, 0.01f, 0)));
-                Assert.Equal(new Vector2(210, 120), world.WorldSize);
+                Assert.Equal(210 * size, world.WorldSize.x, 3);
+                Assert.Equal(120 * size, world.WorldSize.y, 3);
             }
         }
 

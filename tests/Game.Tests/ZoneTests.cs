@@ -222,7 +222,7 @@ namespace Game.Tests
         {
             using (SceneBuilder scene = SceneBuilder.Build())
             {
-                Assert.Equal(210 * 64, scene.ZoneLabelCanvas.GetComponent<RectTransform>().rect.width);
+                Assert.Equal(210 * scene.TileGrid.TileWorldWidth * 64, scene.ZoneLabelCanvas.GetComponent<RectTransform>().rect.width, 3);
 
                 Zone zone = scene.AddZone(CLASS, 5, At(10, 10), At(14, 12));
                 zone.Name = "Room 5";
