@@ -12,10 +12,6 @@ namespace Game
         [SerializeField]
         private string value;
 
-        public Property()
-        {
-        }
-
         public Property(string key, string value)
         {
             this.key = key;

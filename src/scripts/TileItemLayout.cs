@@ -19,12 +19,10 @@ namespace Game
         public const int OCCUPIED = 32;
         public const int SLOT_01 = 512;
         public const int SLOT_02 = 1024;
-        public const int SLOT_03 = 2048;
         public const int ORIENTATION_DOWN = 4096;
         public const int ORIENTATION_UP = 8192;
         public const int ORIENTATION_LEFT = 16384;
         public const int ORIENTATION_RIGHT = 32768;
-        public const int GROUND_COVER = 65536;
 
         private const int ALL_ORIENTATIONS = ORIENTATION_DOWN | ORIENTATION_UP | ORIENTATION_LEFT | ORIENTATION_RIGHT;
 

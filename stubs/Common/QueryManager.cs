@@ -17,15 +17,5 @@ namespace Common
         {
             PROVIDERS.Remove(typeof(TRequest));
         }
-
-        public static TResult Execute<TRequest, TResult>(TRequest request)
-        {
-            if (!PROVIDERS.TryGetValue(typeof(TRequest), out Delegate provider))
-            {
-                throw new InvalidOperationException("No provider registered for " + typeof(TRequest).Name);
-            }
-
-            return ((Func<TRequest, TResult>)provider)(request);
-        }
     }
 }

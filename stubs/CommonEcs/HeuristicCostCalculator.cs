@@ -1,10 +1,7 @@
-// Stand-in for the maker's CommonEcs.HeuristicCostCalculator: the estimated cost between two grid positions.
-using Unity.Mathematics;
-
+// Stand-in for the maker's CommonEcs.HeuristicCostCalculator: the marker interface of grid cost calculators.
 namespace CommonEcs
 {
     public interface HeuristicCostCalculator
     {
-        float ComputeCost(int2 start, int2 goal);
     }
 }

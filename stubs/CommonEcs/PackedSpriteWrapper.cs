@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonEcs.PackedSpriteWrapper: a component holding a packed-atlas sprite's id, look and placement as given.
+// Stand-in for the maker's CommonEcs.PackedSpriteWrapper: a component holding a packed-atlas sprite's id and look as given.
 using Unity.Entities;
 using UnityEngine;
 
@@ -19,12 +19,6 @@ namespace CommonEcs
         public Entity SpriteLayerEntity { get; private set; }
 
         public bool SpriteEntityExists { get; private set; }
-
-        public Vector3 Position { get; private set; }
-
-        public Quaternion Rotation { get; private set; }
-
-        public bool IsStatic { get; private set; }
 
         public void InitHandle(Entity spriteLayerEntity)
         {
@@ -48,9 +42,6 @@ namespace CommonEcs
 
         public void CreateSpriteEntity(Vector3 position, Quaternion rotation, bool isStatic)
         {
-            Position = position;
-            Rotation = rotation;
-            IsStatic = isStatic;
             SpriteEntityExists = true;
         }
 

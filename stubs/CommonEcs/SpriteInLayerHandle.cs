@@ -1,4 +1,4 @@
-// Stand-in for the maker's CommonEcs.SpriteInLayerHandle: holds one sprite of a sprite layer and where it was placed.
+// Stand-in for the maker's CommonEcs.SpriteInLayerHandle: holds one sprite of a sprite layer while it exists.
 using Unity.Entities;
 using UnityEngine;
 
@@ -10,33 +10,17 @@ namespace CommonEcs
 
         public SpriteInLayerHandle(Entity spriteLayerEntity)
         {
-            SpriteLayerEntity = spriteLayerEntity;
         }
-
-        public Entity SpriteLayerEntity { get; private set; }
 
         public bool Exists { get; private set; }
 
-        public Vector3 Position { get; private set; }
-
-        public Quaternion Rotation { get; private set; }
-
-        public bool IsStatic { get; private set; }
-
-        public float SortOrderOffset { get; private set; }
-
         public void Init(Entity spriteLayerEntity)
         {
-            SpriteLayerEntity = spriteLayerEntity;
         }
 
         public void Create(ref Sprite sprite, Vector3 position, Quaternion rotation, bool isStatic, float sortOrderOffset)
         {
             this.sprite = sprite;
-            Position = position;
-            Rotation = rotation;
-            IsStatic = isStatic;
-            SortOrderOffset = sortOrderOffset;
             Exists = true;
         }
 

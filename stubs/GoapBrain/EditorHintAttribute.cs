@@ -8,9 +8,6 @@ namespace GoapBrain
     {
         public EditorHintAttribute(string hint)
         {
-            Hint = hint;
         }
-
-        public string Hint { get; }
     }
 }

@@ -8,9 +8,6 @@ namespace GoapBrain
     {
         public GroupAttribute(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; }
     }
 }

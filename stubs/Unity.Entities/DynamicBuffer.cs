@@ -12,8 +12,6 @@ namespace Unity.Entities
             this.elements = elements;
         }
 
-        public int Length => elements.Count;
-
         public T this[int index]
         {
             get => elements[index];

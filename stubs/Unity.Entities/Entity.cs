@@ -31,16 +31,6 @@ namespace Unity.Entities
             return HashCode.Combine(Index, Version);
         }
 
-        public static bool operator ==(Entity a, Entity b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Entity a, Entity b)
-        {
-            return !a.Equals(b);
-        }
-
         public override string ToString()
         {
             return $"Entity({Index}:{Version})";

@@ -1,10 +1,7 @@
-// Stand-in for Unity.Mathematics' float3: three floats.
+// Stand-in for Unity.Mathematics' float3: a value src only creates.
 namespace Unity.Mathematics
 {
     public struct float3
     {
-        public float x;
-        public float y;
-        public float z;
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         {
             Time.deltaTime = FRAME_TIME;
             Time.time += FRAME_TIME;
-            Time.frameCount++;
 
             foreach (MonoBehaviour behaviour in LiveBehaviours())
             {
@@ -62,7 +61,6 @@ namespace UnityEngine
             MEC.Timing.KillAllCoroutines();
             Time.time = 0f;
             Time.deltaTime = 0f;
-            Time.frameCount = 0;
             Input.Reset();
         }
 

@@ -3,7 +3,6 @@ namespace Game
     public readonly struct OtherTasksParameter
     {
         public readonly string taskId;
-        public readonly string text;
         public readonly object[] textParameters;
         public readonly bool show;
 
@@ -14,7 +13,6 @@ namespace Game
         public OtherTasksParameter(string taskId, string text, object[] textParameters, bool show)
         {
             this.taskId = taskId;
-            this.text = text;
             this.textParameters = textParameters;
             this.show = show;
         }

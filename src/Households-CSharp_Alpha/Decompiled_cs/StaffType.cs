@@ -6,13 +6,8 @@ namespace Game
         public static readonly StaffType NURSE = new StaffType("Nurse");
         public static readonly StaffType COOK = new StaffType("Cook");
 
-        private readonly string id;
-
         private StaffType(string id)
         {
-            this.id = id;
         }
-
-        public string Id => id;
     }
 }

@@ -12,10 +12,7 @@ namespace Common.Signal
 
         public Signal(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; }
 
         public void AddParameter(string key, object value)
         {

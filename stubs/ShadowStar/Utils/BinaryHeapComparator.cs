@@ -3,8 +3,6 @@ namespace ShadowStar.Utils
 {
     public interface BinaryHeapComparator<T>
     {
-        bool IsSameInstance(T a, T b);
-
         bool LesserThan(T a, T b);
     }
 }

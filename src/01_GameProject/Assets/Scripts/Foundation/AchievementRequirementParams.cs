@@ -4,16 +4,12 @@ namespace Game
 {
     public class AchievementRequirementParams
     {
-        private readonly string requirementId;
         private readonly Dictionary<string, int> intParameters = new Dictionary<string, int>();
         private readonly Dictionary<string, string> stringParameters = new Dictionary<string, string>();
 
         public AchievementRequirementParams(string requirementId)
         {
-            this.requirementId = requirementId;
         }
-
-        public string RequirementId => requirementId;
 
         public void AddIntParameter(string key, int value)
         {
@@ -28,11 +24,6 @@ namespace Game
         public int GetIntParameter(string key)
         {
             return intParameters[key];
-        }
-
-        public string GetStringParameter(string key)
-        {
-            return stringParameters[key];
         }
     }
 }
