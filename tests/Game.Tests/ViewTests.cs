@@ -131,6 +131,16 @@ namespace Game.Tests
                 Assert.Same(Uvs("Frame0"), Quad(fountain).Uvs);
                 Assert.True(fountain.IsPlaying);
 
+                scene.RunFrames(1);
+                GameSignals.OBJECT_REMOVED.ClearParameters();
+                GameSignals.OBJECT_REMOVED.AddParameter("ObjectData", fountain.TileItem.ObjectData);
+                GameSignals.OBJECT_REMOVED.Dispatch();
+                Assert.False(fountain.IsPlaying);
+                Assert.Same(fountain, Place<AnimatedObjectTileItemView>("Fountain", 60, 30, ObjectOrientation.DOWN));
+                Assert.Same(Uvs("Frame0"), Quad(fountain).Uvs);
+                scene.RunFrames(2);
+                Assert.Same(Uvs("Frame1"), Quad(fountain).Uvs);
+
                 FishPondTileItemView pond = Place<FishPondTileItemView>("FishPond", 70, 20, ObjectOrientation.DOWN);
                 Assert.False(pond.IsPlaying);
                 scene.RunFrames(1);

@@ -59,6 +59,20 @@ namespace Game.Tests
             return GameSignals.OBJECT_ADDED.GetParameter("ObjectData") as ObjectData;
         }
 
+        private static void PlaceRing(int minX, int minY, int maxX, int maxY)
+        {
+            for (int x = minX; x <= maxX; ++x)
+            {
+                Place(SceneBuilder.WALL, x, minY);
+                Place(SceneBuilder.WALL, x, maxY);
+            }
+            for (int y = minY + 1; y < maxY; ++y)
+            {
+                Place(SceneBuilder.WALL, minX, y);
+                Place(SceneBuilder.WALL, maxX, y);
+            }
+        }
+
         private static void Send(Signal signal, Zone zone, string name = null)
         {
             signal.ClearParameters();
@@ -110,10 +124,13 @@ namespace Game.Tests
                 Assert.Same(zone, Assert.Single(recorder.Checked));
                 OtherTasksParameter task = recorder.Tasks[^1];
                 Assert.Equal("IncompleteZoneTask1", task.taskId);
+                Assert.Equal("IncompleteZoneTask", task.text);
                 Assert.Equal("Class 1A", task.textParameters[0]);
                 Assert.False(task.show);
                 AchievementRequirementParams achievement = Assert.Single(recorder.Achievements);
+                Assert.Equal("ZonesCreated", achievement.RequirementId);
                 Assert.Equal(1, achievement.GetIntParameter("ZoneIntId"));
+                Assert.Equal(CLASS, achievement.GetStringParameter("ZoneType"));
             }
         }
 
@@ -123,16 +140,7 @@ namespace Game.Tests
             using (SceneBuilder scene = SceneBuilder.Build())
             using (Recorder recorder = new Recorder())
             {
-                for (int x = 39; x <= 45; ++x)
-                {
-                    Place(SceneBuilder.WALL, x, 39);
-                    Place(SceneBuilder.WALL, x, 44);
-                }
-                for (int y = 40; y <= 43; ++y)
-                {
-                    Place(SceneBuilder.WALL, 39, y);
-                    Place(SceneBuilder.WALL, 45, y);
-                }
+                PlaceRing(39, 39, 45, 44);
                 Zone walled = scene.AddZone(LIBRARY, 1, At(40, 40), At(44, 43));
                 Zone open = scene.AddZone(LIBRARY, 2, At(60, 40), At(64, 43));
                 walled.AddObject(Place(TABLE, 41, 41));
@@ -152,6 +160,14 @@ namespace Game.Tests
                 OtherTasksParameter task = recorder.Tasks[^1];
                 Assert.Equal("Library", task.textParameters[0]);
                 Assert.True(task.show);
+
+                // A room closed during play, its zone checked in the same frame, waits for the re-flood
+                PlaceRing(140, 90, 146, 96);
+                Zone closed = scene.AddZone(LIBRARY, 3, At(141, 91), At(145, 95));
+                closed.AddObject(Place(TABLE, 142, 92));
+                scene.RunFrames(12);
+                Assert.True(closed.RequirementsCheckResults[1].Passed);
+                Assert.True(closed.RequirementsCompleted);
             }
         }
 

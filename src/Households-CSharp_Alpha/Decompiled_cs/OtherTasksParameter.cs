@@ -3,6 +3,7 @@ namespace Game
     public readonly struct OtherTasksParameter
     {
         public readonly string taskId;
+        public readonly string text;
         public readonly object[] textParameters;
         public readonly bool show;
 
@@ -13,6 +14,7 @@ namespace Game
         public OtherTasksParameter(string taskId, string text, object[] textParameters, bool show)
         {
             this.taskId = taskId;
+            this.text = text;
             this.textParameters = textParameters;
             this.show = show;
         }

@@ -9,7 +9,10 @@ namespace Game
 
         public AchievementRequirementParams(string requirementId)
         {
+            RequirementId = requirementId;
         }
+
+        public string RequirementId { get; }
 
         public void AddIntParameter(string key, int value)
         {
@@ -24,6 +27,11 @@ namespace Game
         public int GetIntParameter(string key)
         {
             return intParameters[key];
+        }
+
+        public string GetStringParameter(string key)
+        {
+            return stringParameters[key];
         }
     }
 }

@@ -47,9 +47,9 @@ namespace Game
             connectedQueue.Enqueue(disconnectedQueue.Dequeue());
         }
 
-        public bool IsDone(int timestamp)
+        public bool IsDone()
         {
-            return timestamp < this.timestamp || connectedQueue.Count == 0 && disconnectedQueue.Count == 0;
+            return connectedQueue.Count == 0 && disconnectedQueue.Count == 0;
         }
 
         public void Update()

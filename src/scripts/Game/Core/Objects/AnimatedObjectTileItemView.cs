@@ -88,6 +88,12 @@ namespace Game
       playerQueue.Enqueue(newPlayer);
     }
 
+    public override void ResetStates()
+    {
+      base.ResetStates();
+      playerQueue.Clear();
+    }
+
     public virtual void Update()
     {
       if (playerQueue.Count <= 0)

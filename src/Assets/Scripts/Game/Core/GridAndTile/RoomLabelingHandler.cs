@@ -13,7 +13,7 @@ namespace Game {
             manager.Strategy = strategy;
 
             GameQueries.IS_INDOOR.RegisterProvider(parameter => strategy.IsIndoor(parameter.roomLabel, parameter.timestamp));
-            GameQueries.IS_ROOM_LABELING_SYNC.RegisterProvider(parameter => parameter.timestamp > 0 && manager.FloodFiller.IsDone(parameter.timestamp));
+            GameQueries.IS_ROOM_LABELING_SYNC.RegisterProvider(parameter => parameter.timestamp > 0 && manager.FloodFiller.IsDone());
         }
     }
 }
