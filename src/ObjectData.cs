@@ -465,6 +465,11 @@ namespace Game
     {
       CheckIfActive();
 
+      if (componentMap == null)
+      {
+        return null;
+      }
+
       Type type = typeof(T);
 
       T component = (T)componentMap.Find(type);

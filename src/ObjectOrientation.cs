@@ -49,7 +49,7 @@ namespace Game
         /// <summary>
         /// Writes the layout of the item as placed with the orientation into result. The data's
         /// layout is the one facing DOWN. LEFT turns it a quarter clockwise and RIGHT a quarter
-        /// counterclockwise (so a 2x1 layout becomes 1x2); UP mirrors it top to bottom. This is
+        /// counterclockwise (so a 2x1 layout becomes 1x2); UP turns it half round. This is
         /// how CharacterSlotEntry turns the orientation of a slot. The cell values are kept as
         /// they are.
         /// </summary>
@@ -72,7 +72,7 @@ namespace Game
                     int value = layout.GetFlagValue(x, y);
                     if (orientation == UP)
                     {
-                        result.SetFlagValue(x, height - 1 - y, value);
+                        result.SetFlagValue(width - 1 - x, height - 1 - y, value);
                     }
                     else if (orientation == LEFT)
                     {

@@ -39,6 +39,12 @@ namespace MEC
             }
         }
 
+        public static int KillCoroutines(CoroutineHandle handle)
+        {
+            RUNNING.RemoveAll(coroutineRun => coroutineRun.handle.id == handle.id);
+            return RUNNING_IDS.Remove(handle.id) ? 1 : 0;
+        }
+
         internal static void KillAllCoroutines()
         {
             RUNNING.Clear();

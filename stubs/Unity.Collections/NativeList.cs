@@ -12,6 +12,8 @@ namespace Unity.Collections
             list = new List<T>();
         }
 
+        public bool IsCreated => list != null;
+
         public int Length => list.Count;
 
         public T this[int index] => list[index];

@@ -69,7 +69,7 @@ namespace Game.Tests
         {
             ObjectOrientation d = ObjectOrientation.DOWN, u = ObjectOrientation.UP, l = ObjectOrientation.LEFT, r = ObjectOrientation.RIGHT;
             // The bench's cells face DOWN, UP, LEFT, RIGHT from left to right; a row per bench orientation (ObjectOrientation.ALL).
-            ObjectOrientation[][] expected = { new[] { d, u, l, r }, new[] { u, d, l, r }, new[] { l, r, u, d }, new[] { r, l, d, u } };
+            ObjectOrientation[][] expected = { new[] { d, u, l, r }, new[] { l, r, d, u }, new[] { l, r, u, d }, new[] { r, l, d, u } };
             using (SceneBuilder scene = SceneBuilder.Build())
             {
                 for (int o = 0; o < ObjectOrientation.ALL.Length; ++o)

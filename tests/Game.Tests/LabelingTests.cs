@@ -85,8 +85,7 @@ namespace Game.Tests
                 Assert.True(TileUtils.CanReachByConnection(outside, farOutside));
                 Assert.False(TileUtils.CanReachByConnection(outside, inside));
 
-                GameObject view = GameObject.Find("TileConnectionView");
-                Assert.Equal("1", view.GetComponent<TextMesh>().text);
+                Assert.Equal("1", GameObject.Find("TileConnectionText").GetComponent<TextMesh>().text);
                 Input.SetKeyDown(KeyCode.F);
                 scene.RunFrames(1);
                 Assert.Null(GameObject.Find("TileConnectionView"));

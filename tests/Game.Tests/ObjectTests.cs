@@ -191,7 +191,9 @@ namespace Game.Tests
             {
                 DeskMapper mapper = AddMapper();
                 ObjectData table = Place(SceneBuilder.TABLE, 10, 10, ObjectOrientation.DOWN);
-                Assert.Null(Place(SceneBuilder.WALL, 12, 10, ObjectOrientation.DOWN).GetComponent<Desk>());
+                ObjectData wall = Place(SceneBuilder.WALL, 12, 10, ObjectOrientation.DOWN);
+                Assert.Null(wall.GetComponent<Desk>());
+                Assert.Null(wall.RemoveComponent<Desk>());
                 Assert.Same(table, table.GetComponent<Desk>().ObjectData);
                 table.GetComponent<Desk>().Uses = 3;
 
@@ -233,7 +235,7 @@ namespace Game.Tests
             var cases = new (ObjectOrientation, int, int, int[], int[], int[])[]
             {
                 (ObjectOrientation.DOWN, 3, 2, new[] { 0, 0, 1, 1 }, new[] { 0, 1 }, new[] { 0, 0, 1, 0, 2, 0 }),
-                (ObjectOrientation.UP, 3, 2, new[] { 0, 0, 1, 1 }, new[] { 0, 0 }, new[] { 0, 1, 1, 1, 2, 1 }),
+                (ObjectOrientation.UP, 3, 2, new[] { 1, 0, 2, 1 }, new[] { 1, 0 }, new[] { 0, 1, 1, 1, 2, 1 }),
                 (ObjectOrientation.LEFT, 2, 3, new[] { 0, 1, 1, 2 }, new[] { 0, 1 }, new[] { 0, 0, 0, 1, 0, 2 }),
                 (ObjectOrientation.RIGHT, 2, 3, new[] { 0, 0, 1, 1 }, new[] { 0, 0 }, new[] { 1, 0, 1, 1, 1, 2 }),
             };

@@ -63,12 +63,14 @@ namespace Game.Tests
         {
             using (SceneBuilder scene = SceneBuilder.Build())
             {
+                TileUtils.ResolveStaticData("Poster").SortingLayerName = "Walls";
                 SingleTileItemView poster = Place<SingleTileItemView>("Poster", 30, 20, ObjectOrientation.DOWN);
                 SpriteRenderer renderer = poster.GetComponent<SpriteRenderer>();
                 Assert.Equal(4, renderer.sprite.texture.width);
                 Assert.Equal(2, renderer.sprite.texture.height);
                 Assert.Equal(768f, renderer.sprite.pixelsPerUnit);
-                Assert.Equal(TileLayers.OBJECTS, renderer.sortingLayerName);
+                Assert.Equal(new Color(0f, 0f, 0f, 1f), renderer.sprite.texture.GetPixel(3, 1));
+                Assert.Equal("Walls", renderer.sortingLayerName);
                 AssertAt(Center(30, 20), poster.transform.position);
 
                 TileQuad cover = Quad(Place<LotRestrictionView>("LotBorder", 40, 20, ObjectOrientation.DOWN));

@@ -292,7 +292,7 @@ namespace Game.Tests
                 GameObject entryObject = scene.ZonePrefabs.Request("ZoneRequirementDisplayEntry");
                 ZoneRequirementDisplayEntry entry = entryObject.GetComponent<ZoneRequirementDisplayEntry>();
                 Text label = entryObject.GetComponent<Text>();
-                Image image = entryObject.GetComponent<Image>();
+                Image image = GameObject.Find("ZoneRequirementIcon").GetComponent<Image>();
                 entry.Init(zone.RequirementsCheckResults[0]);
                 Assert.Equal("Table (2x)", label.text);
                 Assert.Equal(ColorUtils.RED, label.color);

@@ -34,7 +34,7 @@ namespace Game
 
             if (string.IsNullOrEmpty(tileItem.Data.SortingLayerName.Trim()) == false)
             {
-                spriteRenderer.sortingLayerName = tileLayer;
+                spriteRenderer.sortingLayerName = tileItem.Data.SortingLayerName;
             }
         }
     }

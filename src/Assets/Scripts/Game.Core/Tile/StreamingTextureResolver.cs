@@ -21,19 +21,9 @@ namespace Game
         private static Texture2D Load(string id)
         {
             string path = Path.Combine(Application.streamingAssetsPath, id + ".png");
-            // The PNG header's IHDR chunk holds the width and height (big-endian) at bytes 16 and 20
-            byte[] header = new byte[24];
-            using (FileStream stream = File.OpenRead(path))
-            {
-                stream.ReadExactly(header, 0, header.Length);
-            }
-
-            return new Texture2D(ReadInt(header, 16), ReadInt(header, 20));
-        }
-
-        private static int ReadInt(byte[] bytes, int index)
-        {
-            return (bytes[index] << 24) | (bytes[index + 1] << 16) | (bytes[index + 2] << 8) | bytes[index + 3];
+            Texture2D texture = new Texture2D(2, 2);
+            texture.LoadImage(File.ReadAllBytes(path));
+            return texture;
         }
     }
 }

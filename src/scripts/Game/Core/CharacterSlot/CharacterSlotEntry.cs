@@ -28,7 +28,8 @@ namespace Game
         else if (objectData.Orientation == ObjectOrientation.UP)
         {
           return default_ == ObjectOrientation.UP ? ObjectOrientation.DOWN :
-                 (default_ == ObjectOrientation.DOWN ? ObjectOrientation.UP : default_);
+                 (default_ == ObjectOrientation.DOWN ? ObjectOrientation.UP :
+                 (default_ == ObjectOrientation.LEFT ? ObjectOrientation.RIGHT : ObjectOrientation.LEFT));
         }
         else if (objectData.Orientation == ObjectOrientation.LEFT)
         {

@@ -23,6 +23,8 @@ namespace Game
 
     private CharacterSlotRemovalProcess removalProcess;
 
+    private CoroutineHandle updateHandle;
+
     public static readonly Query<IntVector2, CharacterSlot> GET_CHARACTER_SLOT_AT_TILE_POSITION = new Query<IntVector2, CharacterSlot>();
 
     private const int SLOTS_TO_PROCESS_PER_FRAME = 200;
@@ -60,11 +62,12 @@ namespace Game
       GameSignals.RESOLVE_CHARACTER_SLOTS_AT_ZONE.RemoveListener(ResolveSlotsAtZone);
       GameSignals.DAY_CHANGED.RemoveListener(OnNewDay);
       GameSignals.COLLECT_NEAREST_SLOTS.RemoveListener(CollectNearestSlots);
+      Timing.KillCoroutines(updateHandle);
     }
 
     private void Start()
     {
-      Timing.RunCoroutine(ExecuteUpdate());
+      updateHandle = Timing.RunCoroutine(ExecuteUpdate());
     }
 
     private IEnumerator<float> ExecuteUpdate()

@@ -210,8 +210,11 @@ namespace Game {
                 return color;
             }
             
-            var newColor = new Color(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), ALPHA);
-            colors.Add(newColor);
+            Color newColor;
+            do {
+                newColor = new Color(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), ALPHA);
+                colors.Add(newColor);
+            } while (colors.Count <= normalizedLabel);
             return newColor;
         }
 

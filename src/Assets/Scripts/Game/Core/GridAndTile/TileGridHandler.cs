@@ -27,6 +27,7 @@ namespace Game {
         }
 
         private void OnDestroy() {
+            QuerySystem.RemoveResolver("GetTileGrid");
             QuerySystem.RemoveResolver(nameof(GetRandomUnblockedTile));
         }
 

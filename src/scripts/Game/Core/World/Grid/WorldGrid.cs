@@ -48,6 +48,10 @@ namespace Game
         private void OnDestroy()
         {
             QueryManager.RemoveProvider<GetWorldGrid>();
+            if (cells.IsCreated)
+            {
+                cells.Dispose();
+            }
         }
 
         private void OnApplicationQuit()
