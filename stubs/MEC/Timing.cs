@@ -39,10 +39,10 @@ namespace MEC
             }
         }
 
-        public static int KillCoroutines(CoroutineHandle handle)
+        public static void KillCoroutines(CoroutineHandle handle)
         {
             RUNNING.RemoveAll(coroutineRun => coroutineRun.handle.id == handle.id);
-            return RUNNING_IDS.Remove(handle.id) ? 1 : 0;
+            RUNNING_IDS.Remove(handle.id);
         }
 
         internal static void KillAllCoroutines()

@@ -14,7 +14,7 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        public bool LoadImage(byte[] data)
+        public void LoadImage(byte[] data)
         {
             Png png = Png.Open(data);
             width = png.Width;
@@ -29,8 +29,6 @@ namespace UnityEngine
                     pixels[y * width + x] = new Color(pixel.R / 255f, pixel.G / 255f, pixel.B / 255f, pixel.A / 255f);
                 }
             }
-
-            return true;
         }
 
         public Color GetPixel(int x, int y)
