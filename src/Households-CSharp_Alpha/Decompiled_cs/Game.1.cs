@@ -201,6 +201,8 @@ public class ZoneRequirementsManager
 
 	private bool checkingIndoorRequirement;
 
+	private bool indoorRecheckPending;
+
 	private bool nonIndoorRequirementsPassed;
 
 	private ZoneRequirementCheckResult indoorResult;
@@ -248,6 +250,10 @@ public class ZoneRequirementsManager
 			{
 				checkingIndoorRequirement = true;
 				Timing.RunCoroutine(ProcessIndoorRequirement());
+			}
+			else
+			{
+				indoorRecheckPending = true;
 			}
 		}
 		else
@@ -321,6 +327,13 @@ public class ZoneRequirementsManager
 				yield return Timing.WaitForOneFrame;
 				count = 0;
 			}
+		}
+		if (indoorRecheckPending)
+		{
+			indoorRecheckPending = false;
+			POSITION_LIST_POOL.Recycle(zonePositions);
+			Timing.RunCoroutine(ProcessIndoorRequirement());
+			yield break;
 		}
 		indoorResult.Passed = indoor;
 		requirementsCompleted.Value = (nonIndoorRequirementsPassed && indoor);

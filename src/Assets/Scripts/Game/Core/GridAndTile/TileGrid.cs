@@ -166,7 +166,6 @@ namespace Game {
                 
             if (position.x < minGridPosition.x) {
                 x = (int)((minGridPosition.x - minGridPosition.x) / TileWorldWidth);
-                x++; // we add one to adjust it back into the grid
             }else if (position.x > maxGridPosition.x) {
                 x = (int)((maxGridPosition.x - minGridPosition.x) / TileWorldWidth);
                 x--; // we subtract one to adjust it back into the grid
@@ -174,17 +173,16 @@ namespace Game {
                 
             if (position.y < minGridPosition.y) {
                 y = (int)((minGridPosition.y - minGridPosition.y) / TileWorldHeight);
-                y++;
             }
             else if (position.y > maxGridPosition.y) {
                 y = (int)((maxGridPosition.y - minGridPosition.y) / TileWorldHeight);
                 y--;
             }
 
-            if (x == 0) {
+            if (position.x >= minGridPosition.x && position.x <= maxGridPosition.x) {
                 x = (int)((position.x - minGridPosition.x) / TileWorldWidth);
             }
-            if (y == 0) {
+            if (position.y >= minGridPosition.y && position.y <= maxGridPosition.y) {
                 y = (int)((position.y - minGridPosition.y) / TileWorldHeight);
             }
                 
