@@ -95,7 +95,7 @@ namespace Game
       {
         for (int y = 0; y < layout.Height; ++y)
         {
-          if (!layout.ContainsFlag(x, y, 1))
+          if (!layout.ContainsFlag(x, y, TileItemLayout.IMAGE))
           {
             continue;
           }
@@ -289,7 +289,7 @@ namespace Game
         {
           for (int y = 0; y < layout.Height; ++y)
           {
-            if (!layout.ContainsFlag(x, y, 1))
+            if (!layout.ContainsFlag(x, y, TileItemLayout.IMAGE))
             {
               continue;
             }

@@ -32,13 +32,13 @@ namespace Game
 
     public ObjectData Get(string layer)
     {
-      Assertion.Assert(!"Tasks".EqualsFast(layer));
+      Assertion.Assert(!TileLayers.TASKS.EqualsFast(layer));
       return objectMap.Find(layer);
     }
 
     public ObjectData GetTask(string layer)
     {
-      Assertion.Assert(!"Tasks".EqualsFast(layer));
+      Assertion.Assert(!TileLayers.TASKS.EqualsFast(layer));
       return taskObjectMap.Find(layer);
     }
 

@@ -72,8 +72,8 @@ namespace Game
             viewTransform.position = pos;
 
             var grid = tile.Grid;
-            var tileName = grid.GetTile(tile.Cell.x, tile.Cell.y);
-            Assertion.AssertNotNull(tileName);
+            var gridTile = grid.GetTile(tile.Cell.x, tile.Cell.y);
+            Assertion.AssertNotNull(gridTile);
 
             if (tileItem.Data.SetZDepth)
             {

@@ -34,7 +34,7 @@ namespace Game
 
         public bool ShouldFlood(ObjectData objectData, int tileFlag)
         {
-            return (tileFlag & 8) > 0;
+            return (tileFlag & TileItemLayout.PHYSICAL_BLOCKER) > 0;
         }
     }
 
@@ -165,7 +165,7 @@ namespace Game
 
         private static bool CanBuildFloor(Tile tileToBuildOn)
         {
-            return !tileToBuildOn.HasFlag(16);
+            return !tileToBuildOn.HasFlag(TileItemLayout.NO_FLOOR);
         }
 
         private static readonly string[] INDESTRUCTIBLE_OBJECTS = new[] {"TrashBag", "FoodCrate"};

@@ -28,8 +28,7 @@ namespace Game
         {
             var request = QuerySystem.Start("RequestTileObject");
             request.AddParameter("Name", name);
-            var ret = QuerySystem.Complete<GameObject>(request);
-            return ret;
+            return QuerySystem.Complete<GameObject>(request);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Game
     public void Execute(int x, int y, int value)
     {
       // Only if it is a slot, process it
-      if ((value & 2) == 0)
+      if ((value & TileItemLayout.CHARACTER_SLOT) == 0)
         return;
 
       var gridX = minPos.x + x;

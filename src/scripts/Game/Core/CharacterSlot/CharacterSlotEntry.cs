@@ -22,35 +22,35 @@ namespace Game
     public ObjectOrientation Orientation {
       get
       {
-        var default_ = DefaultOrientation;
+        var defaultOrientation = DefaultOrientation;
         if (objectData.Orientation == ObjectOrientation.DOWN)
-          return default_;
+          return defaultOrientation;
         else if (objectData.Orientation == ObjectOrientation.UP)
         {
-          return default_ == ObjectOrientation.UP ? ObjectOrientation.DOWN :
-                 (default_ == ObjectOrientation.DOWN ? ObjectOrientation.UP :
-                 (default_ == ObjectOrientation.LEFT ? ObjectOrientation.RIGHT : ObjectOrientation.LEFT));
+          return defaultOrientation == ObjectOrientation.UP ? ObjectOrientation.DOWN :
+                 (defaultOrientation == ObjectOrientation.DOWN ? ObjectOrientation.UP :
+                 (defaultOrientation == ObjectOrientation.LEFT ? ObjectOrientation.RIGHT : ObjectOrientation.LEFT));
         }
         else if (objectData.Orientation == ObjectOrientation.LEFT)
         {
-          if (default_ == ObjectOrientation.DOWN)
+          if (defaultOrientation == ObjectOrientation.DOWN)
             return ObjectOrientation.LEFT;
-          if (default_ == ObjectOrientation.LEFT)
+          if (defaultOrientation == ObjectOrientation.LEFT)
             return ObjectOrientation.UP;
-          if (default_ == ObjectOrientation.UP)
+          if (defaultOrientation == ObjectOrientation.UP)
             return ObjectOrientation.RIGHT;
-          if (default_ == ObjectOrientation.RIGHT)
+          if (defaultOrientation == ObjectOrientation.RIGHT)
             return ObjectOrientation.DOWN;
         }
         else if (objectData.Orientation == ObjectOrientation.RIGHT)
         {
-          if (default_ == ObjectOrientation.DOWN)
+          if (defaultOrientation == ObjectOrientation.DOWN)
             return ObjectOrientation.RIGHT;
-          if (default_ == ObjectOrientation.LEFT)
+          if (defaultOrientation == ObjectOrientation.LEFT)
             return ObjectOrientation.DOWN;
-          if (default_ == ObjectOrientation.UP)
+          if (defaultOrientation == ObjectOrientation.UP)
             return ObjectOrientation.LEFT;
-          if (default_ == ObjectOrientation.RIGHT)
+          if (defaultOrientation == ObjectOrientation.RIGHT)
             return ObjectOrientation.UP;
         }
         return ObjectOrientation.DOWN;

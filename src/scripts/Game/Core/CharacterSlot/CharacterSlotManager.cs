@@ -100,7 +100,7 @@ namespace Game
       Assertion.Assert(objectData.Active, gameObject);
       if (objectData.TileData.WorkerTask)
         return;
-      if (objectData.Layer.EqualsFast("Tasks"))
+      if (objectData.Layer.EqualsFast(TileLayers.TASKS))
         return;
 
       additionProcess.Prepare(objectData);
@@ -114,7 +114,7 @@ namespace Game
       Assertion.Assert(objectData.Active, gameObject);
       if (objectData.TileData.WorkerTask)
         return;
-      if (objectData.Layer.EqualsFast("Tasks"))
+      if (objectData.Layer.EqualsFast(TileLayers.TASKS))
         return;
 
       removalProcess.Prepare(objectData);
@@ -125,7 +125,7 @@ namespace Game
     private void ResolveSlotsAtZone(ISignalParameters parameters)
     {
       var zone = parameters.GetParameter("Zone") as Zone;
-      var zoneList = parameters.GetParameter("SlotList") as SimpleList<CharacterSlot>;
+      var zoneSlots = parameters.GetParameter("SlotList") as SimpleList<CharacterSlot>;
       var objectNames = parameters.GetParameter("ObjectNames") as string[];
 
       for (var i = 0; i < objectNames.Length; i++)
@@ -141,7 +141,7 @@ namespace Game
           {
             if (!IsUsableSlot(slot))
               continue;
-            zoneList.Add(slot);
+            zoneSlots.Add(slot);
           }
         }
       }
@@ -156,13 +156,13 @@ namespace Game
       return true;
     }
 
-    public static void ResolveCharacterSlotsAtZone(Zone zone, SimpleList<CharacterSlot> zoneList, string[] objectNames)
+    public static void ResolveCharacterSlotsAtZone(Zone zone, SimpleList<CharacterSlot> zoneSlots, string[] objectNames)
     {
       var signal = GameSignals.RESOLVE_CHARACTER_SLOTS_AT_ZONE;
       
       signal.ClearParameters();
       signal.AddParameter("Zone", zone);
-      signal.AddParameter("SlotList", zoneList);
+      signal.AddParameter("SlotList", zoneSlots);
       signal.AddParameter("ObjectNames", objectNames);
 
       signal.Dispatch();

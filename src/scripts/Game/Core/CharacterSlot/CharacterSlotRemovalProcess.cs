@@ -32,7 +32,7 @@ namespace Game
       Assertion.AssertNotNull(objectData);
       Assertion.AssertNotNull(minPos);
       // Only if it is a slot, process it
-      if ((value & 2) == 0)
+      if ((value & TileItemLayout.CHARACTER_SLOT) == 0)
         return;
 
       var gridX = minPos.x + x;

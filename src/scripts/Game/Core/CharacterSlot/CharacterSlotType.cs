@@ -4,8 +4,8 @@ namespace Game
 {
   public class CharacterSlotType
   {
-    public static readonly CharacterSlotType SLOT_01 = new CharacterSlotType(1, "Slot01", 512);
-    public static readonly CharacterSlotType SLOT_02 = new CharacterSlotType(2, "Slot02", 1024);
+    public static readonly CharacterSlotType SLOT_01 = new CharacterSlotType(1, "Slot01", TileItemLayout.SLOT_01);
+    public static readonly CharacterSlotType SLOT_02 = new CharacterSlotType(2, "Slot02", TileItemLayout.SLOT_02);
     public static readonly CharacterSlotType SLOT_03 = new CharacterSlotType(3, "Slot03", 2048);
 
     private static readonly Dictionary<string, CharacterSlotType> TEXT_MAP = new Dictionary<string, CharacterSlotType>()
