@@ -199,8 +199,8 @@ namespace Game {
 
         public void RemoveObject(ObjectData objectData) {
             objectsManager.Remove(objectData);
-            if ("Dirt".EqualsFast(objectData.Layer)
-                || "Items".EqualsFast(objectData.Layer)) {
+            if (TileLayers.DIRT.EqualsFast(objectData.Layer)
+                || TileLayers.ITEMS.EqualsFast(objectData.Layer)) {
                 return;
             }
 

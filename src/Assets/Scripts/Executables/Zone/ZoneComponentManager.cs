@@ -50,9 +50,9 @@ namespace Game {
                 return;
             }
 
-            var roomComp = zoneIdMap.Find(zone.Id);
-            Assertion.AssertNotNull(roomComp, gameObject);
-            OnZoneMerged(roomComp);
+            var component = zoneIdMap.Find(zone.Id);
+            Assertion.AssertNotNull(component, gameObject);
+            OnZoneMerged(component);
         }
 
         protected virtual void OnZoneMerged(T component) {

@@ -4,13 +4,13 @@ using UnityEngine;
 
 namespace Game {
     public class ZoneLabel : AcademiaComponent {
-        private TextMeshProUGUI zoneName;
+        private TextMeshProUGUI label;
         private RectTransform rectTransform;
         private SwarmItem swarmItem;
 
         private void Awake() {
-            zoneName = GetComponent<TextMeshProUGUI>();
-            Assertion.AssertNotNull(zoneName);
+            label = GetComponent<TextMeshProUGUI>();
+            Assertion.AssertNotNull(label);
             rectTransform = GetComponent<RectTransform>();
             Assertion.AssertNotNull(rectTransform);
             swarmItem = GetComponent<SwarmItem>();
@@ -23,11 +23,11 @@ namespace Game {
         }
 
         public void SetText(string newString) {
-            zoneName.text = newString;
+            label.text = newString;
         }
 
         public void SetEnabled(bool state) {
-            zoneName.enabled = state;
+            label.enabled = state;
         }
 
         public RectTransform RectTransform => rectTransform;

@@ -44,11 +44,11 @@ internal class ZoneObjectsManager
 
 	public void AddObjects(ZoneObjectsManager other)
 	{
-		Assertion.Assert(this != other, (UnityEngine.Object)null);
-		foreach (KeyValuePair<string, List<ObjectData>> current in other.objectsMap)
+		Assertion.Assert(this != other);
+		foreach (KeyValuePair<string, List<ObjectData>> entry in other.objectsMap)
 		{
-			List<ObjectData> list = ResolveList(current.Key);
-			list.AddRange(current.Value);
+			List<ObjectData> list = ResolveList(entry.Key);
+			list.AddRange(entry.Value);
 		}
 	}
 
@@ -82,12 +82,12 @@ internal class ZoneObjectsManager
 
 	public Maybe<IReadOnlyList<ObjectData>> GetObjectsSafely(string objectName)
 	{
-		IReadOnlyList<ObjectData> readOnlyList = objectsMap.Find(objectName);
-		if (readOnlyList == null)
+		IReadOnlyList<ObjectData> objects = objectsMap.Find(objectName);
+		if (objects == null)
 		{
 			return Maybe<IReadOnlyList<ObjectData>>.Nothing;
 		}
-		return new Maybe<IReadOnlyList<ObjectData>>(readOnlyList);
+		return new Maybe<IReadOnlyList<ObjectData>>(objects);
 	}
 
 	public int GetObjectCount(string objectName)
@@ -160,19 +160,19 @@ public class ZoneRequirementDisplayEntry : AcademiaComponent
 
 	private void Awake()
 	{
-		swarm = ((Component)this).GetComponent<SwarmItem>();
+		swarm = GetComponent<SwarmItem>();
 	}
 
 	public void Init(ZoneRequirementCheckResult result)
 	{
 		if (result.Passed)
 		{
-			((Graphic)label).color = passedColor;
+			label.color = passedColor;
 			image.sprite = passedSprite;
 		}
 		else
 		{
-			((Graphic)label).color = failedColor;
+			label.color = failedColor;
 			image.sprite = failedSprite;
 		}
 		label.text = result.Text;
@@ -272,14 +272,14 @@ public class ZoneRequirementsManager
 		string text = translation;
 		if (requirement.MinCount > 1)
 		{
-			requiredObjectText.SetParameter(0, (object)translation);
-			requiredObjectText.SetParameter(1, (object)requirement.MinCount.ToString());
+			requiredObjectText.SetParameter(0, translation);
+			requiredObjectText.SetParameter(1, requirement.MinCount.ToString());
 			text = requiredObjectText.ToString();
 		}
 		int objectCount = zone.GetObjectCount(requirement.ObjectName);
-		bool flag = objectCount >= requirement.MinCount;
-		requirementResults.Add(ResolveNewResult(flag, text));
-		return flag;
+		bool passed = objectCount >= requirement.MinCount;
+		requirementResults.Add(ResolveNewResult(passed, text));
+		return passed;
 	}
 
 	private static bool IsRoomLabelingSync(Tile tile)
@@ -345,18 +345,18 @@ public class ZoneRequirementsManager
 	private void NotifyZoneRequirementsChecked()
 	{
 		GameSignals.ZONE_REQUIREMENTS_CHECKED.ClearParameters();
-		GameSignals.ZONE_REQUIREMENTS_CHECKED.AddParameter("Zone", (object)zone);
+		GameSignals.ZONE_REQUIREMENTS_CHECKED.AddParameter("Zone", zone);
 		GameSignals.ZONE_REQUIREMENTS_CHECKED.Dispatch();
 		DispatchOtherTask(RequirementsCompleted);
 	}
 
 	public void DispatchOtherTask(bool areRequirementsCompleted)
 	{
-		if (StringExtensions.EqualsFast(ZoneType.DELIVERY.Id, zone.Type))
+		if (ZoneType.DELIVERY.Id.EqualsFast(zone.Type))
 		{
 			GameSignals.UPDATE_OTHER_TASK_IN_TODO_PANEL.Dispatch(new OtherTasksParameter("NoDeliveryZoneTask", LocalizationCenter.GetTranslation("AddDeliveryZoneTask"), !areRequirementsCompleted && zone.IsActive));
 		}
-		else if (StringExtensions.EqualsFast(ZoneType.GARBAGE.Id, zone.Type))
+		else if (ZoneType.GARBAGE.Id.EqualsFast(zone.Type))
 		{
 			GameSignals.UPDATE_OTHER_TASK_IN_TODO_PANEL.Dispatch(new OtherTasksParameter("NoGargabeZoneTask", LocalizationCenter.GetTranslation("AddGarbageZoneTask"), !areRequirementsCompleted && zone.IsActive));
 		}
@@ -366,7 +366,7 @@ public class ZoneRequirementsManager
 			{
 				return;
 			}
-			if (StringExtensions.EqualsFast(ZoneType.CLASS.Id, zone.Type))
+			if (ZoneType.CLASS.Id.EqualsFast(zone.Type))
 			{
 				zoneNameParameter[0] = zone.Name;
 			}
@@ -389,9 +389,9 @@ public class ZoneRequirementsManager
 
 	private ZoneRequirementCheckResult ResolveNewResult(bool passed, string text)
 	{
-		ZoneRequirementCheckResult zoneRequirementCheckResult = REQUIREMENT_RESULT_POOL.Request();
-		zoneRequirementCheckResult.Init(passed, text);
-		return zoneRequirementCheckResult;
+		ZoneRequirementCheckResult result = REQUIREMENT_RESULT_POOL.Request();
+		result.Init(passed, text);
+		return result;
 	}
 
 	public void SubscribeRequirementsCompleted(Action<bool> listener)
@@ -495,9 +495,9 @@ public class ZoneStaticData : Identifiable
 
 	public void Add(ZoneObjectRequirement requirement)
 	{
-		Assertion.AssertNotEmpty(requirement.ObjectName, (UnityEngine.Object)null);
-		Assertion.Assert(requirement.MinCount > 0, (UnityEngine.Object)null);
-		Assertion.Assert(Find(requirement.ObjectName) == null, (UnityEngine.Object)null);
+		Assertion.AssertNotEmpty(requirement.ObjectName);
+		Assertion.Assert(requirement.MinCount > 0);
+		Assertion.Assert(Find(requirement.ObjectName) == null);
 		objectRequirements.Add(requirement);
 	}
 
@@ -544,8 +544,8 @@ public class ZoneStaticDataPool : DataClassPool<ZoneStaticData>
 		base.Awake();
 		QuerySystem.RegisterResolver("GetZoneStaticData", delegate(IQueryRequest request)
 		{
-			string data = request.GetParameter("ZoneType") as string;
-			return Find(data);
+			string zoneType = request.GetParameter("ZoneType") as string;
+			return Find(zoneType);
 		});
 	}
 
@@ -595,7 +595,7 @@ public class ZoneTileView : AcademiaComponent
 	{
 		get
 		{
-			Assertion.AssertNotNull(quad.Mesh, (UnityEngine.Object)null);
+			Assertion.AssertNotNull(quad.Mesh);
 			return quad.Mesh;
 		}
 	}
@@ -604,16 +604,16 @@ public class ZoneTileView : AcademiaComponent
 
 	private void Awake()
 	{
-		Assertion.AssertNotNull(sprite, (UnityEngine.Object)null);
-		Assertion.AssertNotNull(quad, (UnityEngine.Object)null);
-		swarm = ((Component)this).GetComponent<SwarmItem>();
+		Assertion.AssertNotNull(sprite);
+		Assertion.AssertNotNull(quad);
+		swarm = GetComponent<SwarmItem>();
 	}
 
 	public void Init(Tile tile, Color color)
 	{
 		this.tile = tile;
 		sprite.Prepare();
-		Assertion.Assert(sprite.QuadCreated, (UnityEngine.Object)null);
+		Assertion.Assert(sprite.QuadCreated);
 		Color = color;
 	}
 
@@ -722,7 +722,7 @@ public class ZoneType : IEquatable<ZoneType>
 		{
 			return true;
 		}
-		if (!StringExtensions.EqualsFast(id, other.id))
+		if (!id.EqualsFast(other.id))
 		{
 			return false;
 		}

@@ -14,7 +14,7 @@ namespace Game
 
         public override GoapResult Start(GoapAgent agent)
         {
-            var tilePosition = GameQueries.GET_EXIT_TILE_POSITION.Execute((HorizontalDirection) (byte) horizontalDirection.Value);
+            var tilePosition = GameQueries.GET_EXIT_TILE_POSITION.Execute((HorizontalDirection) horizontalDirection.Value);
             result.Value.Set(tilePosition.x, tilePosition.y);
             return GoapResult.SUCCESS;
         }

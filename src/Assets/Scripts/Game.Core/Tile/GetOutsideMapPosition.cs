@@ -13,7 +13,7 @@ namespace Game
 
         public override GoapResult Start(GoapAgent agent)
         {
-            result.Value = GameQueries.GET_OUTSIDE_MAP_POSITION.Execute((HorizontalDirection)(byte)horizontalDirection.Value);
+            result.Value = GameQueries.GET_OUTSIDE_MAP_POSITION.Execute((HorizontalDirection)horizontalDirection.Value);
             return GoapResult.SUCCESS;
         }
     }

@@ -77,7 +77,7 @@ namespace Game
 
         public void Remove(string tileLayer, string tileItemId)
         {
-            Assertion.Assert(!"Tasks".EqualsFast(tileLayer), "No task item should be used here");
+            Assertion.Assert(!TileLayers.TASKS.EqualsFast(tileLayer), "No task item should be used here");
 
             TileItem removeItem = itemMap.Find(tileLayer);
             if (removeItem == null)
@@ -96,7 +96,7 @@ namespace Game
 
         public void RemoveTask(string buildItemLayer, string tileItemId)
         {
-            Assertion.Assert(!"Tasks".EqualsFast(buildItemLayer));
+            Assertion.Assert(!TileLayers.TASKS.EqualsFast(buildItemLayer));
 
             TileItem removeItem = taskItemMap.Find(buildItemLayer);
             Assertion.AssertNotNull(removeItem);
@@ -109,38 +109,38 @@ namespace Game
 
         private void RecreateFlags()
         {
-            bool hasStudentContext = false;
-            if (Contains("Structures"))
+            bool hadStudentBlocker = false;
+            if (Contains(TileLayers.STRUCTURES))
             {
-                hasStudentContext = HasFlag(4);
+                hadStudentBlocker = HasFlag(TileItemLayout.STUDENT_BLOCKER);
             }
 
             itemFlags = 0;
-            foreach (var itme in itemMap)
+            foreach (var entry in itemMap)
             {
-                itemFlags |= itme.Value.Flags;
+                itemFlags |= entry.Value.Flags;
             }
 
-            foreach (var itme in taskItemMap)
+            foreach (var entry in taskItemMap)
             {
-                itemFlags |= itme.Value.Flags;
+                itemFlags |= entry.Value.Flags;
             }
 
-            if (hasStudentContext)
+            if (hadStudentBlocker)
             {
-                itemFlags |= 4;
+                itemFlags |= TileItemLayout.STUDENT_BLOCKER;
             }
         }
 
         public bool Contains(string layerName)
         {
-            Assertion.Assert(!"Tasks".EqualsFast(layerName));
+            Assertion.Assert(!TileLayers.TASKS.EqualsFast(layerName));
             return itemMap.ContainsKey(layerName);
         }
 
         public bool ContainsTask(string layerName)
         {
-            Assertion.Assert(!"Tasks".EqualsFast(layerName));
+            Assertion.Assert(!TileLayers.TASKS.EqualsFast(layerName));
             return taskItemMap.ContainsKey(layerName);
         }
 
@@ -159,19 +159,19 @@ namespace Game
         [CanBeNull]
         public TileItem GetTaskItem(string layerName)
         {
-            Assertion.Assert(!"Tasks".EqualsFast(layerName));
+            Assertion.Assert(!TileLayers.TASKS.EqualsFast(layerName));
             return taskItemMap.Find(layerName);
         }
 
         public Option<TileItem> GetTaskItemAsOption(string layerName)
         {
-            Assertion.Assert(!"Tasks".EqualsFast(layerName));
+            Assertion.Assert(!TileLayers.TASKS.EqualsFast(layerName));
             return taskItemMap.FindAsOption(layerName);
         }
 
         public bool HasTaskItems => taskItemMap.Count > 0;
 
-        public bool HasObjectUi => itemMap.Count > 0 && itemMap.Find("ObjectUi") != null;
+        public bool HasObjectUi => itemMap.Count > 0 && itemMap.Find(TileLayers.OBJECT_UI) != null;
 
         public TileItem GetTopTaskItem()
         {
@@ -192,8 +192,8 @@ namespace Game
             return null;
         }
 
-        public bool HasPhysicalBlocker => (itemFlags & 8) > 0;
-        public bool HasStudentBlocker => (itemFlags & 4) > 0;
+        public bool HasPhysicalBlocker => (itemFlags & TileItemLayout.PHYSICAL_BLOCKER) > 0;
+        public bool HasStudentBlocker => (itemFlags & TileItemLayout.STUDENT_BLOCKER) > 0;
         public bool HasGroundCover => (itemFlags & 65536) > 0;
 
         public NodeHandle<Tile> Handle

@@ -13,7 +13,7 @@ namespace Game {
         }
 
         public bool ShouldFlood(ObjectData objectData, int tileFlag) {
-            return (tileFlag & 8) > 0 || TileLayers.DOOR.EqualsFast(objectData.TileData.TileLayer);
+            return (tileFlag & TileItemLayout.PHYSICAL_BLOCKER) > 0 || TileLayers.DOOR.EqualsFast(objectData.TileData.TileLayer);
         }
 
         public void MarkLabel(Tile tile, int label, int timestamp) {

@@ -133,14 +133,14 @@ namespace Game {
 
             byte flags = 0;
             if (tile.HasPhysicalBlocker) {
-                flags |= 1;
+                flags |= TileAsStruct.HAS_PHYSICAL_BLOCKER;
             }
             if (tile.HasStudentBlocker) {
-                flags |= 2;
+                flags |= TileAsStruct.HAS_STUDENT_BLOCKER;
             }
 
             if (tile.Zone?.StaffOnly ?? false) {
-                flags |= 4;
+                flags |= TileAsStruct.STAFF_ONLY;
             }
             
             var tileAsStruct = new TileAsStruct {

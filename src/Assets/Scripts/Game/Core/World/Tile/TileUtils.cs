@@ -133,18 +133,18 @@ namespace Game
             Vector3 result = new Vector3();
             int count = 0;
             TileGrid grid = minTile.Grid;
-            for (int width = 0; width < layout.Width; width++)
+            for (int x = 0; x < layout.Width; x++)
             {
-                for (int height = 0; height < layout.Height; height++)
+                for (int y = 0; y < layout.Height; y++)
                 {
-                    int flagValue = layout.GetFlagValue(width, height);
-                    if ((flagValue & 1) == 0)
+                    int flagValue = layout.GetFlagValue(x, y);
+                    if ((flagValue & TileItemLayout.IMAGE) == 0)
                     {
                         continue;
                     }
                     count++;
 
-                    Tile tile = grid.GetTile(minTile.Cell.x + width, minTile.Cell.y + height);
+                    Tile tile = grid.GetTile(minTile.Cell.x + x, minTile.Cell.y + y);
                     result += tile.Cell.centerWorldPosition;
                 }
             }
@@ -157,15 +157,15 @@ namespace Game
         public static void ResolveFirstOccupyTile(Common.Math.IntVector2 minPos, Common.Math.IntVector2 result,
             TileItemLayout layout)
         {
-            for (int width = 0; width < layout.Width; width++)
+            for (int x = 0; x < layout.Width; x++)
             {
-                for (int height = 0; height < layout.Height; height++)
+                for (int y = 0; y < layout.Height; y++)
                 {
-                    int flagValue = layout.GetFlagValue(width, height);
+                    int flagValue = layout.GetFlagValue(x, y);
                     if (TileItemLayout.ContainsOccupyItem(flagValue))
                     {
-                        result.x = minPos.x + width;
-                        result.y = minPos.y + height;
+                        result.x = minPos.x + x;
+                        result.y = minPos.y + y;
                         return;
                     }
                 }
@@ -216,19 +216,19 @@ namespace Game
             tileAsOption.Match<TileMatcherWithClientAction>(new TileMatcherWithClientAction(clientActionIfTileExists));
         }
 
-        public static void MatchTile<TOtherObject>(Option<Tile> tileAsOption, TOtherObject otherType, System.Action<Tile, TOtherObject> clientActionIfTileZoneExists)
+        public static void MatchTile<TOtherObject>(Option<Tile> tileAsOption, TOtherObject otherObject, System.Action<Tile, TOtherObject> clientActionIfTileExists)
         {
-            tileAsOption.Match<TileMatcherWithClientActionWithObject<TOtherObject>>(new TileMatcherWithClientActionWithObject<TOtherObject>(clientActionIfTileZoneExists, otherType));
+            tileAsOption.Match<TileMatcherWithClientActionWithObject<TOtherObject>>(new TileMatcherWithClientActionWithObject<TOtherObject>(clientActionIfTileExists, otherObject));
         }
 
-        public static TReturnType MatchTile<TReturnType, TOtherObject> (Option<Tile> tileAsOption, TOtherObject otherType, System.Func<Tile, TOtherObject, TReturnType> clientActionIfTileZoneExists)
+        public static TReturnType MatchTile<TReturnType, TOtherObject> (Option<Tile> tileAsOption, TOtherObject otherObject, System.Func<Tile, TOtherObject, TReturnType> clientActionIfTileExists)
         {
-            return tileAsOption.MatchExplicit<TileMatcherWithClientActionWithObjectWithReturnType<TReturnType, TOtherObject>, TReturnType>(new TileMatcherWithClientActionWithObjectWithReturnType<TReturnType, TOtherObject>(clientActionIfTileZoneExists, otherType));
+            return tileAsOption.MatchExplicit<TileMatcherWithClientActionWithObjectWithReturnType<TReturnType, TOtherObject>, TReturnType>(new TileMatcherWithClientActionWithObjectWithReturnType<TReturnType, TOtherObject>(clientActionIfTileExists, otherObject));
         }
 
-        public static TReturnType MatchTile<TReturnType>(Option<Tile> tileAsOption, System.Func<Tile, TReturnType> clientActionIfTileZoneExists)
+        public static TReturnType MatchTile<TReturnType>(Option<Tile> tileAsOption, System.Func<Tile, TReturnType> clientActionIfTileExists)
         {
-            return tileAsOption.MatchExplicit<TileMatcherWithClientActionWithReturnType<TReturnType>, TReturnType>(new TileMatcherWithClientActionWithReturnType<TReturnType>(clientActionIfTileZoneExists));
+            return tileAsOption.MatchExplicit<TileMatcherWithClientActionWithReturnType<TReturnType>, TReturnType>(new TileMatcherWithClientActionWithReturnType<TReturnType>(clientActionIfTileExists));
         }
 
         public static void MatchZoneTile(Option<Tile> tileAsOption, System.Action<Zone> clientActionIfTileZoneExists)
@@ -358,16 +358,16 @@ namespace Game
 
         private readonly struct TileMatcherReturnsBool : IFuncOptionMatcher<Tile, bool>
         {
-            private readonly System.Func<Tile, bool> tileZoneAction;
+            private readonly System.Func<Tile, bool> actionOnTile;
 
-            public TileMatcherReturnsBool(System.Func<Tile, bool> tileZoneAction)
+            public TileMatcherReturnsBool(System.Func<Tile, bool> actionOnTile)
             {
-                this.tileZoneAction = tileZoneAction;
+                this.actionOnTile = actionOnTile;
             }
 
             public bool OnSome(Tile tile)
             {
-                return tileZoneAction(tile);
+                return actionOnTile(tile);
             }
 
             public bool OnNone()
@@ -443,7 +443,7 @@ namespace Game
 
             public bool OnSome(Tile tile)
             {
-                TileItem tileItem = tile.GetItem("Objects");
+                TileItem tileItem = tile.GetItem(TileLayers.OBJECTS);
                 if (tileItem == null)
                 {
                     return false;
