@@ -59,7 +59,7 @@ namespace Example
                 scene.RunFrames(12);
                 Tile room = TileUtils.ResolveTile(62, 62);
                 Tile ground = TileUtils.ResolveTile(62, 58);
-                Console.WriteLine("Room (60, 60)-(64, 64) with a door: indoor " + GameQueries.IS_INDOOR.Execute(new IsIndoor(room.RoomLabel, room.RoomLabelTimestamp)) + ", ground outside indoor " + GameQueries.IS_INDOOR.Execute(new IsIndoor(ground.RoomLabel, ground.RoomLabelTimestamp)) + "; connection labels in use: " + Enumerable.Range(0, 210 * 120).Select(i => TileUtils.ResolveTile(i % 210, i / 210).ConnectionLabel).Distinct().Count());
+                Console.WriteLine("Room (60, 60)-(64, 64) with a door: indoor " + GameQueries.IS_INDOOR.Execute(new IsIndoor(room.RoomLabel, room.RoomLabelTimestamp)) + ", ground outside indoor " + GameQueries.IS_INDOOR.Execute(new IsIndoor(ground.RoomLabel, ground.RoomLabelTimestamp)) + "; connection labels in use: " + Enumerable.Range(0, WorldGrid.DEFAULT_COLUMNS * WorldGrid.DEFAULT_ROWS).Select(i => TileUtils.ResolveTile(i % WorldGrid.DEFAULT_COLUMNS, i / WorldGrid.DEFAULT_COLUMNS).ConnectionLabel).Distinct().Count());
             }
         }
     }

@@ -60,9 +60,9 @@ namespace Game
             ViewObject.transform.position = imageCenter;
             
             TileGrid tileGrid = tile.Grid;
-            Tile centerTile = tileGrid.GetTile(cell.x, cell.y);
+            Tile minTile = tileGrid.GetTile(cell.x, cell.y);
 
-            Assertion.AssertNotNull(centerTile);
+            Assertion.AssertNotNull(minTile);
             
             if (tileItem.Data.SetZDepth)
             {
@@ -120,12 +120,12 @@ namespace Game
 
         protected virtual void CreateQuad(string spriteId)
         {
-            PackedTextureEntry packedSprite = PackedTextureManager.GetPackedTextureEntry(spriteId);
+            PackedTextureEntry textureEntry = PackedTextureManager.GetPackedTextureEntry(spriteId);
             
-            Assertion.AssertNotNull(packedSprite, spriteId);
+            Assertion.AssertNotNull(textureEntry, spriteId);
             
-            float width = (float)packedSprite.OriginalWidth / (float)TEXTURE_PIXELS_PER_TILE;
-            float height = (float)packedSprite.OriginalHeight / (float)TEXTURE_PIXELS_PER_TILE;
+            float width = textureEntry.OriginalWidth / (float)TEXTURE_PIXELS_PER_TILE;
+            float height = textureEntry.OriginalHeight / (float)TEXTURE_PIXELS_PER_TILE;
 
             TileGrid grid = TileUtils.ResolveTileGrid();
             

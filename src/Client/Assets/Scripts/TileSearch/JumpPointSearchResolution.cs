@@ -162,8 +162,8 @@ namespace Game {
             }
 
             int dy = goalPosition.y - position.y;
-            int ydy = Mathf.Clamp( dy, -1, 1 );
-            Tile plusYTile = tile.Grid.GetTile( position.x, position.y + ydy );
+            int yDir = Mathf.Clamp( dy, -1, 1 );
+            Tile plusYTile = tile.Grid.GetTile( position.x, position.y + yDir );
             if ( Reachable( tile, plusYTile ) ) {
                 return false;
             }
@@ -176,8 +176,8 @@ namespace Game {
             Tile topTile = grid.GetTile( aheadTile.Cell.x, aheadTile.Cell.y + 1 );
             if ( topTile != null ) {
                 if ( Reachable( aheadTile, topTile ) ) {
-                    Tile topDiagforcedTile = grid.GetTile( topTile.Cell.x + dir, topTile.Cell.y );
-                    if ( topDiagforcedTile != null && !Reachability.IsReachable( topDiagforcedTile ) ) {
+                    Tile topDiagForcedTile = grid.GetTile( topTile.Cell.x + dir, topTile.Cell.y );
+                    if ( topDiagForcedTile != null && !Reachability.IsReachable( topDiagForcedTile ) ) {
                         Tile diagTile = grid.GetTile( aheadTile.Cell.x + dir, aheadTile.Cell.y );
                         if ( node.Position != aheadTile && Reachability.IsReachable( aheadTile, diagTile ) ) {
                             return aheadTile;
@@ -207,8 +207,8 @@ namespace Game {
             Tile bottomTile = grid.GetTile( aheadTile.Cell.x, aheadTile.Cell.y - 1 );
             if ( bottomTile != null ) {
                 if ( Reachable( aheadTile, bottomTile ) ) {
-                    Tile bottomDiagforcedTile = grid.GetTile( bottomTile.Cell.x + dir, bottomTile.Cell.y );
-                    if ( bottomDiagforcedTile != null && !Reachability.IsReachable( bottomDiagforcedTile ) ) {
+                    Tile bottomDiagForcedTile = grid.GetTile( bottomTile.Cell.x + dir, bottomTile.Cell.y );
+                    if ( bottomDiagForcedTile != null && !Reachability.IsReachable( bottomDiagForcedTile ) ) {
                         Tile diagTile = grid.GetTile( aheadTile.Cell.x + dir, aheadTile.Cell.y );
                         if ( node.Position != aheadTile && Reachability.IsReachable( aheadTile, diagTile ) ) {
                             return aheadTile;
@@ -280,8 +280,8 @@ namespace Game {
             }
 
             int dx = goalPosition.x - position.x;
-            int xdx = Mathf.Clamp( dx, -1, 1 );
-            Tile plusXTile = tile.Grid.GetTile( position.x + xdx, position.y );
+            int xDir = Mathf.Clamp( dx, -1, 1 );
+            Tile plusXTile = tile.Grid.GetTile( position.x + xDir, position.y );
             if ( Reachable( tile, plusXTile ) ) {
                 return false;
             }
@@ -291,10 +291,10 @@ namespace Game {
 
         private Tile FindRightJumpPoint( in AStarNode<Tile> node, Tile aheadTile, int dir ) {
             TileGrid grid = aheadTile.Grid;
-            Tile topTile = grid.GetTile( aheadTile.Cell.x + 1, aheadTile.Cell.y );
-            if ( topTile != null ) {
-                if ( Reachable( aheadTile, topTile ) ) {
-                    Tile forcedTile = grid.GetTile( topTile.Cell.x, topTile.Cell.y + dir );
+            Tile rightTile = grid.GetTile( aheadTile.Cell.x + 1, aheadTile.Cell.y );
+            if ( rightTile != null ) {
+                if ( Reachable( aheadTile, rightTile ) ) {
+                    Tile forcedTile = grid.GetTile( rightTile.Cell.x, rightTile.Cell.y + dir );
                     if ( forcedTile != null && !Reachability.IsReachable( forcedTile ) ) {
                         Tile diagTile = grid.GetTile( aheadTile.Cell.x, aheadTile.Cell.y + dir );
                         if ( node.Position != aheadTile && Reachability.IsReachable( aheadTile, diagTile ) ) {
@@ -303,7 +303,7 @@ namespace Game {
                     }
                 }
                 else {
-                    Tile diagTile = grid.GetTile( topTile.Cell.x, topTile.Cell.y + dir );
+                    Tile diagTile = grid.GetTile( rightTile.Cell.x, rightTile.Cell.y + dir );
                     if ( diagTile != null && Reachability.IsReachable( diagTile ) ) {
                         Tile sideTile = grid.GetTile( aheadTile.Cell.x, aheadTile.Cell.y + dir );
                         if ( Reachable( aheadTile, sideTile ) ) {
@@ -321,11 +321,11 @@ namespace Game {
         }
         private Tile FindLeftJumpPoint( in AStarNode<Tile> node, Tile aheadTile, int dir ) {
             TileGrid grid = aheadTile.Grid;
-            Tile bottomTile = grid.GetTile( aheadTile.Cell.x - 1, aheadTile.Cell.y );
-            if ( bottomTile != null ) {
-                if ( Reachable( aheadTile, bottomTile ) ) {
-                    Tile bottomDiagforcedTile = grid.GetTile( bottomTile.Cell.x, bottomTile.Cell.y + dir );
-                    if ( bottomDiagforcedTile != null && !Reachability.IsReachable( bottomDiagforcedTile ) ) {
+            Tile leftTile = grid.GetTile( aheadTile.Cell.x - 1, aheadTile.Cell.y );
+            if ( leftTile != null ) {
+                if ( Reachable( aheadTile, leftTile ) ) {
+                    Tile leftDiagForcedTile = grid.GetTile( leftTile.Cell.x, leftTile.Cell.y + dir );
+                    if ( leftDiagForcedTile != null && !Reachability.IsReachable( leftDiagForcedTile ) ) {
                         Tile diagTile = grid.GetTile( aheadTile.Cell.x, aheadTile.Cell.y + dir );
                         if ( node.Position != aheadTile && Reachability.IsReachable( aheadTile, diagTile ) ) {
                             return aheadTile;
@@ -333,8 +333,8 @@ namespace Game {
                     }
                 }
                 else {
-                    Tile bottomDiagTile = grid.GetTile( bottomTile.Cell.x, bottomTile.Cell.y + dir );
-                    if ( bottomDiagTile != null && Reachability.IsReachable( bottomDiagTile ) ) {
+                    Tile leftDiagTile = grid.GetTile( leftTile.Cell.x, leftTile.Cell.y + dir );
+                    if ( leftDiagTile != null && Reachability.IsReachable( leftDiagTile ) ) {
                         Tile diagTile = grid.GetTile( aheadTile.Cell.x, aheadTile.Cell.y + dir );
                         if ( Reachable( aheadTile, diagTile ) ) {
                             if ( node.Position == aheadTile ) {

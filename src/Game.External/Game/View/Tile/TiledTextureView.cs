@@ -45,8 +45,8 @@ namespace Game
         {
             float unit = 1f / pixelsPerUnit;
             
-            float width = (float)spriteWidth * unit;
-            float height = (float)spriteHeight * unit;
+            float width = spriteWidth * unit;
+            float height = spriteHeight * unit;
 
             sprite.Init(Entity.Null, width, height, new float2(0.5f, 0.5f));
             PrepareUv(tileItem);
@@ -96,11 +96,11 @@ namespace Game
                 spriteId = tileItem.Data.GetProperty(ObjectOrientation.LEFT.SpriteParameterName);
 
                 Assertion.AssertNotEmpty(spriteId);
-                viewTransform.transform.localScale = new Vector3(-1f, 1f, 1f);
+                viewTransform.localScale = new Vector3(-1f, 1f, 1f);
             }
             else
             {
-                viewTransform.transform.localScale = new Vector3(1f, 1f, 1f);
+                viewTransform.localScale = new Vector3(1f, 1f, 1f);
             }
 
             if (string.IsNullOrEmpty(spriteId))
@@ -115,8 +115,8 @@ namespace Game
         {
             float2 offset = new float2(uvs[0].x, uvs[0].y);
 
-            Vector2 zagato = uvs[3] - uvs[0];
-            float2 size = new float2(zagato.x, zagato.y);
+            Vector2 uvSize = uvs[3] - uvs[0];
+            float2 size = new float2(uvSize.x, uvSize.y);
 
             sprite.SetUv(offset, size);
         }
