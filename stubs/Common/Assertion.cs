@@ -61,10 +61,5 @@ namespace Common
                 throw new Exception("Assertion failed: " + name + " should not be empty");
             }
         }
-
-        public static void AssertNotEmpty(string text, UnityEngine.Object context)
-        {
-            AssertNotEmpty(text, context == null ? "" : context.name);
-        }
     }
 }

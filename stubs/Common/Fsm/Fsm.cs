@@ -1,4 +1,4 @@
-// Stand-in for the maker's Common.Fsm.Fsm: a finite state machine of named states whose actions run on enter, update and exit.
+// Stand-in for the maker's Common.Fsm.Fsm: a finite state machine of named states whose actions run on enter and update.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -71,15 +71,6 @@ namespace Common.Fsm
 
         private void ChangeToState(FsmState state)
         {
-            if (currentState != null)
-            {
-                IReadOnlyList<FsmAction> exitActions = currentState.Actions;
-                for (int i = 0; i < exitActions.Count; ++i)
-                {
-                    exitActions[i].OnExit();
-                }
-            }
-
             if (debug)
             {
                 Debug.Log(name + ": " + state.Name);

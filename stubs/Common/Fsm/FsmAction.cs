@@ -1,4 +1,4 @@
-// Stand-in for the maker's Common.Fsm.FsmAction: work a state does when entered, updated and exited.
+// Stand-in for the maker's Common.Fsm.FsmAction: work a state does when entered and updated.
 namespace Common.Fsm
 {
     public abstract class FsmAction
@@ -15,10 +15,6 @@ namespace Common.Fsm
         }
 
         public virtual void OnUpdate()
-        {
-        }
-
-        public virtual void OnExit()
         {
         }
     }
