@@ -1,0 +1,11 @@
+namespace Game
+{
+public interface IObjectSpriteViewObserver
+{
+	void OnFinishInit();
+
+	void BeforeRecycle();
+
+	void AfterRecycle();
+}
+}

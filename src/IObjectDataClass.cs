@@ -1,0 +1,9 @@
+namespace Game
+{
+public interface IObjectDataClass
+{
+	int ObjectId { get; }
+
+	ObjectData ObjectData { get; set; }
+}
+}
